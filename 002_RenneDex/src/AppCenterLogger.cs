@@ -1,0 +1,38 @@
+using RenneDex.Abstractions;
+using Microsoft.AppCenter;
+using System;
+using System.Collections.Generic;
+using Microsoft.AppCenter.Analytics;
+using Microsoft.AppCenter.Crashes;
+
+namespace RenneDex
+{
+    /// <summary>
+    /// Info goes to the App Center log, debug messages become Analytics events named "Debug", and
+    /// errors go to Crashes with the message attached as a property.
+    /// </summary>
+    public class AppCenterLogger : ILogger
+    {
+        public void LogInfo(string message)
+        {
+            var properties = new Dictionary<string, string>();
+            properties.Add("message", message);
+
+            AppCenterLog.Info("Infor", message);
+        }
+
+        public void LogDebug(string message)
+        {
+            var properties = new Dictionary<string, string> { { "message", message } };
+
+            Analytics.TrackEvent("Debug", properties);
+        }
+
+        public void LogError(Exception exception, string message = null)
+        {
+            var properties = new Dictionary<string, string> { { "message", message } };
+
+            Crashes.TrackError(exception, properties);
+        }
+    }
+}
