@@ -34,5 +34,24 @@ namespace RenneDex
 
             Crashes.TrackError(exception, properties);
         }
+
+        /// <summary>
+        /// Goes to Crashes with the message and the place it came from as properties; console also
+        /// writes it to the console.
+        /// </summary>
+        public void LogException(Exception exception, string message, string filePath,
+                                 string member, int line, bool console = false)
+        {
+            var properties = new Dictionary<string, string>
+            {
+                { "message", message }, { "filePath", filePath }, { "member", member }, { "line", line.ToString() }
+            };
+
+            Crashes.TrackError(exception, properties);
+            if (console)
+            {
+                Console.WriteLine($"{filePath}({line}) {member}: {message} {exception}");
+            }
+        }
     }
 }

@@ -68,7 +68,7 @@ namespace RenneDex
             {
                 var participant = await _participantClient.FindByIdAsync(
                     new ParticipantOrSyneRexId(id.Value),
-                    ParticipantModel.Expansions.CurrentWorkerStatus
+                    ParticipantModel.Expansions.Eligibility
                     );
 
                 return ValidateWorkerAndRecordLookup(id.ToString(), projectCode, participant, EligibilityCheckTypes.QrCodeScan);
@@ -102,10 +102,10 @@ namespace RenneDex
         {
             var p = await _participantClient.FindByIdAsync(
                 new ParticipantOrSyneRexId(syneRexId),
-                    ParticipantModel.Expansions.CurrentWorkerStatus
+                    ParticipantModel.Expansions.Eligibility
                 );
 
-            return ValidateWorkerAndRecordLookup(syneRexId, projectCode, p, EligibilityCheckTypes.SyneRexLookup);
+            return ValidateWorkerAndRecordLookup(syneRexId, projectCode, p, EligibilityCheckTypes.MobileManual);
             
         }
 
@@ -210,7 +210,7 @@ namespace RenneDex
                         // ineligible results always leave the flag at its default.
                         status.HasAlreadyBeenScannedToday = GetHasAlreadyBeenScannedToday(p);
                         break;
-                    case EligibilityStatus.Expiring:
+                    case EligibilityStatus.EligibleExpiringSoon:
                         status.ExpiringSoon = true;
                         status.Valid = true;
                         break;
@@ -283,16 +283,17 @@ namespace RenneDex
                     HistoryItem item = new HistoryItem()
                     {
                         LookupId = log.PartipantIdOrSyneRexId,
-                        Status = new WorkerStatus()
+                        // A check that resolved to no status gets none, and counts as unrecognized.
+                        Status = log.ResolvedStatus == null ? null : new WorkerStatus()
                         {
-                            ExpiringSoon = log.ResolvedStatus == EligibilityStatus.Expiring,
+                            ExpiringSoon = log.ResolvedStatus == EligibilityStatus.EligibleExpiringSoon,
                             Name = log.Participant?.DisplayName ?? log.PartipantIdOrSyneRexId,
-                            Valid = log.ResolvedStatus == EligibilityStatus.Expiring || log.ResolvedStatus == EligibilityStatus.Eligible
+                            Valid = log.ResolvedStatus == EligibilityStatus.EligibleExpiringSoon || log.ResolvedStatus == EligibilityStatus.Eligible
                         },
                         Timestamp = log.LogDate
                     };
 
-                    if(scannedIds.Contains(log.PartipantIdOrSyneRexId))
+                    if(scannedIds.Contains(log.PartipantIdOrSyneRexId) && item.Status != null)
                     {
                         item.Status.HasAlreadyBeenScannedToday = true;
                     }

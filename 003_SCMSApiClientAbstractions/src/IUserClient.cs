@@ -15,7 +15,7 @@ namespace SCMS.Api.Client.Abstractions
         /// <summary>
         /// All user calls below are scoped to one user id.
         /// </summary>
-        Task<QueryResultModel<RecentProjectCodeModel>> QueryRecentProjectCodesAsync(int userId, RecentProjectCodeQueryModel queryModel);
+        Task<QueryResultModel<RecentProjectCodeModel>> QueryRecentProjectCodesAsync(int userId, RecentProjectCodeQueryModel queryModel = null);
         Task<bool> ChangePasswordAsync(int userId, UpdateUserPassword model);
         Task<CompanyContactModel> GetCompanyContactForUserAsync(int userId);
     }

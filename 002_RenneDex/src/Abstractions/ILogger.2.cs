@@ -2,7 +2,7 @@ using System;
 
 namespace RenneDex.Abstractions
 {
-    public interface ILogger
+    public partial interface ILogger
     {
         void LogInfo(string message);
         void LogDebug(string message);

@@ -5,7 +5,7 @@ namespace RenneDex.Abstractions
     /// <summary>
     /// Logger contract that takes exception and a message
     /// </summary>
-    public interface ILogger
+    public partial interface ILogger
     {
         /// <summary>
         /// Log with exception and message
