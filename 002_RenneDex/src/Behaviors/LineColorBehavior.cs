@@ -17,11 +17,6 @@ namespace RenneDex.Behaviors
         public static readonly BindableProperty LineColorProperty = BindableProperty.CreateAttached(
             "LineColor", typeof(Color), typeof(LineColorBehavior), Color.Default);
 
-        public static bool GetApplyLineColor(BindableObject view)
-        {
-            return (bool)view.GetValue(ApplyLineColorProperty);
-        }
-
         public static void SetApplyLineColor(BindableObject view, bool value)
         {
             view.SetValue(ApplyLineColorProperty, value);
