@@ -105,6 +105,15 @@ namespace RenneDex.Tests
             Assert.Equal(new[] { "1003", null, "1004", "1001", "1001", "1002" }, logs.Select(x => x.PartipantIdOrSyneRexId));
             Assert.All(logs, x => Assert.Equal(("P-5", EligibilityCheckTypes.QrCodeScan), (x.ProjectCode, x.CheckType)));
             Assert.Equal("https://card.example/c?id=1001", logs[1].OtherData);
+
+            // A check that fails on the server is reported, and the next card is checked again.
+            var tokens = IoCContainer.Resolve<IAuthTokenProvider>();
+            var token = tokens.GetAuthToken();
+            tokens.AssignAuthToken(new AuthTokenModel { Token = "1-unknown", UserId = 1 });
+            Assert.Contains("camera: scanning", h.Do("wait 3.2", "scan https://card.example/c?uid=1003"));
+            Assert.Contains("[alert] Session expired", h.Said);
+            tokens.AssignAuthToken(token);
+            Assert.Contains("label: Peter Brown", Scan("?uid=1003"));
         }
 
         [Fact]

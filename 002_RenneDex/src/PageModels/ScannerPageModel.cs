@@ -129,7 +129,16 @@ namespace RenneDex.PageModels
             var result = default(WorkerStatus);
             using (_userDialogs.Loading("Verifying...", onCancel: null, cancelText: null, show: true))
             {
-                result = await _workerStatusService.ValidateWorkerByQrCodeUrlAsync(item, _projectCode);
+                try
+                {
+                    result = await _workerStatusService.ValidateWorkerByQrCodeUrlAsync(item, _projectCode);
+                }
+                catch
+                {
+                    // A failed check turns scanning back on; the error still reaches the user notice.
+                    Reset();
+                    throw;
+                }
             }
             ScanResult.LoadFromWorkStatus(result);
 

@@ -18,15 +18,17 @@ namespace RenneDex.PageModels
         private readonly IUserAppSettings _userAppSettings;
         private readonly IUserDialogs _userDialogs;
         private readonly IModelValidator<ChangePasswordPageModel> _modelValidator;
+        private readonly IUserNoticeFaultlessExecutionService _userNoticeFaultlessExecutionService;
 
         public SettingsPageModel(IUserAppSettings userAppSettings, ChangePasswordPageModel changePasswordPageModel,
-            IUserDialogs userDialogs, IModelValidator<ChangePasswordPageModel> modelValidator)
+            IUserDialogs userDialogs, IModelValidator<ChangePasswordPageModel> modelValidator, IUserNoticeFaultlessExecutionService userNoticeFaultlessExecutionService)
         {
             ViewTitle = "Settings";
             _userAppSettings = userAppSettings;
             ChangePasswordModel = changePasswordPageModel;
             _userDialogs = userDialogs;
             _modelValidator = modelValidator;
+            _userNoticeFaultlessExecutionService = userNoticeFaultlessExecutionService;
         }
 
         protected override Task<bool> OnReloadDataAsync(CancellationToken cancellationToken)
@@ -43,7 +45,7 @@ namespace RenneDex.PageModels
             InPasswordChangeMode = true;
         }
 
-        public RelayCommand ChangePasswordCommand => new RelayCommand( (param) => ChangePasswordAsync());
+        public RelayCommand ChangePasswordCommand => new RelayCommand( (param) => _userNoticeFaultlessExecutionService.TryExecuteAsync(() => ChangePasswordAsync()));
 
         public async Task ChangePasswordAsync()
         {

@@ -25,11 +25,11 @@ namespace RenneDex.Views
         /// </summary>
         void MainPage_Disappearing(object sender, System.EventArgs e)
         {
+            // Release PageModel, while the BindingContextChanged handler still detaches its Pages
+            this.BindingContext = null;
+
             this.BindingContextChanged -= MainPage_BindingContextChanged;
             this.Disappearing -= MainPage_Disappearing;
-
-            // Release PageModel
-            this.BindingContext = null;
         }
 
         /// <summary>

@@ -47,7 +47,9 @@ namespace RenneDex.Views
         {
             base.OnAppearing();
             _isAppeared = true;
+            if (_pageModel != null) _pageModel.PropertyChanged -= _pageModel_PropertyChanged;
             _pageModel = this.BindingContext as ScannerPageModel;
+            if (_pageModel != null) _pageModel.PropertyChanged += _pageModel_PropertyChanged;
             BindScanner();
             
         }
@@ -92,7 +94,9 @@ namespace RenneDex.Views
         {
             _isAppeared = false;
             // Clearing the model makes scan results that arrive late, after the page has left the
-            // screen, return early in _scanner_OnScanResult.
+            // screen, return early in _scanner_OnScanResult; its PropertyChanged handler is removed
+            // with it and added again in OnAppearing.
+            if (_pageModel != null) _pageModel.PropertyChanged -= _pageModel_PropertyChanged;
             _pageModel = null;
             UnbindScanner();
             base.OnDisappearing();
