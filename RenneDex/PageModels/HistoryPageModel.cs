@@ -116,17 +116,17 @@ namespace RenneDex.PageModels
                 var lookupIdGroups = allItems.GroupBy(x => x?.Status?.Name ?? x.LookupId).ToList();
                 List<LineItem> items;
 
-                foreach (var capIdGroup in lookupIdGroups)
+                foreach (var lookupIdGroup in lookupIdGroups)
                 {
                     // Only the first item decides the group's category; later items in the same
                     // group are not counted.
-                    var item = capIdGroup.First();
-                    var action = item.Status;
-                    if (action == null)
+                    var item = lookupIdGroup.First();
+                    var status = item.Status;
+                    if (status == null)
                     {
                         unrecognizedCount++;
                     }
-                    else if (action.Valid)
+                    else if (status.Valid)
                     {
                         eligibleCount++;
                     }
