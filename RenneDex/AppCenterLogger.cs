@@ -15,9 +15,6 @@ namespace RenneDex
     {
         public void LogInfo(string message)
         {
-            var properties = new Dictionary<string, string>();
-            properties.Add("message", message);
-
             AppCenterLog.Info("Infor", message);
         }
 

@@ -11,7 +11,7 @@ namespace RenneDex
         /// </summary>
         public static DateTime FirstDayOfWeek(this DateTime dt)
         {
-            System.Globalization.CultureInfo cultureInfo = System.Threading.Thread.CurrentThread.CurrentCulture;
+            var cultureInfo = Thread.CurrentThread.CurrentCulture;
             // DayOfWeek counts Sunday as 0. If the culture's week starts Monday (1) and the date
             // is a Sunday, diff is -1 and wraps to 6, so the result is six days back.
             int diff = dt.DayOfWeek - cultureInfo.DateTimeFormat.FirstDayOfWeek;
@@ -38,8 +38,7 @@ namespace RenneDex
         }
         public static DateTime FirstDayOfMonth(this DateTime dt)
         {
-            int month = dt.Month;
-            return new DateTime(dt.Year, month, 1);
+            return new DateTime(dt.Year, dt.Month, 1);
         }
 
         public static DateTime LastDayOfMonth(this DateTime dt)

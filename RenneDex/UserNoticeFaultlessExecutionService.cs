@@ -26,10 +26,8 @@ namespace RenneDex
             {
                 // Only HTTP errors get special handling; every other exception falls through to
                 // the generic alert.
-                if (ex is FlurlHttpException)
+                if (ex is FlurlHttpException fex)
                 {
-                    var fex = ex as FlurlHttpException;
-
                     // Unauthorized shows a login prompt and returns early, so the generic alert is
                     // skipped.
                     if (fex.Call?.HttpStatus == System.Net.HttpStatusCode.Unauthorized)

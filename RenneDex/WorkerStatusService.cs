@@ -118,7 +118,7 @@ namespace RenneDex
                     var loc = await Geolocation.GetLastKnownLocationAsync();
                     // A last known fix older than 60 minutes, or none at all, triggers a fresh
                     // request that waits at most 5 seconds.
-                    if(loc == null || (DateTime.Now.Subtract(loc.Timestamp.LocalDateTime).TotalMinutes > (60)))
+                    if(loc == null || (DateTime.Now.Subtract(loc.Timestamp.LocalDateTime).TotalMinutes > 60))
                         loc = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium) { Timeout = TimeSpan.FromSeconds(5) });
 
                     if(loc != null)

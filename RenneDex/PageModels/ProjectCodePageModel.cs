@@ -54,7 +54,7 @@ namespace RenneDex.PageModels
             {
                 try
                 {
-                    var location = await Geolocation.GetLastKnownLocationAsync();
+                    await Geolocation.GetLastKnownLocationAsync();
                 }
                 catch (Exception e)
                 {
